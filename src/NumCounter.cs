@@ -1,0 +1,510 @@
+using System;
+using System.Linq;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace 康康的实用工具包 {
+    /// <summary>
+    /// Four list boxes act as parallel columns, all indexed by one counter: listBox1 holds names,
+    /// listBox5 counts, listBox6 shortcut chars and listBox7 steps. Every insert and remove must
+    /// touch all four at the same index.
+    /// </summary>
+    public class NumCounter : Form {
+		private ListBox listBox1;
+		private TextBox textBox1;
+		private Button button1;
+		private NumericUpDown numericUpDown1;
+		private GroupBox groupBox1;
+		private Button button8;
+		private Button button7;
+		private GroupBox groupBox2;
+		private ListBox listBox5;
+		private Button button5;
+		private GroupBox groupBox3;
+		private ListBox listBox6;
+		private Button button6;
+		private GroupBox groupBox4;
+		private ListBox listBox7;
+		private Button button9;
+		private Button button2;
+		private Button button3;
+		private Button button4;
+		private Label label5;
+
+        private void Add(string name) {
+			// New counters go to the top and are selected. They start with count 0, shortcut '1'
+			// and step 1.
+			listBox1.Items.Insert(0, name);
+			listBox5.Items.Insert(0, 0);
+			listBox6.Items.Insert(0, '1');
+			listBox7.Items.Insert(0, 1);
+			listBox1.SelectedIndex = 0;
+		}
+
+
+        private bool hotKeyING = false;
+
+        public NumCounter() {
+			InitializeComponent();
+		}
+
+        private struct HotKey {
+			private List<char> keys;
+            public HotKey(char key) {
+				keys = new List<char>() { key };
+            }
+            public HotKey(List<char> keys) {
+				this.keys = new List<char>(keys);
+            }
+            public string GetString() {
+				string text = string.Empty;
+				// j is the last index, so no separator follows the final key. For example, keys a,
+				// b give "a + b".
+				int i = 0, j = keys.Count - 1;
+				keys.ForEach(key => {
+					text += key + (i != j ? " + " : string.Empty);
+					i++;
+                });
+				return text;
+            }
+            public string Set(List<char> hotKeys) {
+				// Set stores the list passed in rather than a copy, unlike the list constructor.
+				keys = hotKeys;
+				return GetString();
+            }
+        }
+
+        private void button8_Click(object sender, EventArgs e) {
+			if (textBox1.Text != string.Empty) {
+				Add(textBox1.Text);
+				textBox1.Text = string.Empty;
+			} else MessageBox.Show("请输入名称！", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
+		}
+
+		private void button7_Click(object sender, EventArgs e) {
+			if (listBox1.SelectedIndex != -1) {
+				if (textBox1.Text != string.Empty)
+					listBox1.Items[listBox1.SelectedIndex] = textBox1.Text;
+				else MessageBox.Show("请输入名称！", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
+			}
+			else MessageBox.Show("请选择一项！", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
+		}
+
+        private void textBox1_KeyPress(object sender, KeyPressEventArgs e) {
+            // 13 is the Enter character. Handling it adds the name and suppresses the beep.
+            if (e.KeyChar == 13) {
+				button8_Click(sender, new EventArgs());
+				e.Handled = true;
+            }
+        }
+
+        private void button1_Click(object sender, EventArgs e) {
+			if (listBox1.SelectedIndex != -1) {
+				int index = listBox1.SelectedIndex;
+				// The index is read before any removal because removing the item changes
+				// SelectedIndex.
+				listBox1.Items.RemoveAt(index);
+				listBox5.Items.RemoveAt(index);
+				listBox6.Items.RemoveAt(index);
+				listBox7.Items.RemoveAt(index);
+			} else MessageBox.Show("请选择一项！", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
+		}
+
+		private void button5_Click(object sender, EventArgs e) {
+			if (listBox1.SelectedIndex != -1) {
+				listBox5.Items[listBox1.SelectedIndex] =
+				Convert.ToInt32(listBox5.Items[listBox1.SelectedIndex]) +
+				Convert.ToInt32(listBox7.Items[listBox1.SelectedIndex]);
+			}
+			else MessageBox.Show("请选择一项！", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
+		}
+
+		private void button2_Click(object sender, EventArgs e) {
+			if (listBox1.SelectedIndex != -1) {
+				listBox5.Items[listBox1.SelectedIndex] =
+				Convert.ToInt32(listBox5.Items[listBox1.SelectedIndex]) -
+				Convert.ToInt32(listBox7.Items[listBox1.SelectedIndex]);
+			}
+			else MessageBox.Show("请选择一项！", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
+		}
+
+		private void button6_Click(object sender, EventArgs e) {
+			if (listBox1.SelectedIndex != -1) {
+				// A second click while capturing cancels it by moving focus away, which also
+				// raises button6_Leave.
+				if (hotKeyING == true) {
+					listBox1.Focus();
+				} else {
+					groupBox3.Text = "请按下任意键";
+					hotKeyING = true;
+				}
+			}
+			else MessageBox.Show("请选择一项！", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
+		}
+
+		private void button6_Leave(object sender, EventArgs e) {
+			hotKeyING = false;
+			groupBox3.Text = "快捷键";
+		}
+
+		private void button6_KeyPress(object sender, KeyPressEventArgs e) {
+			if (hotKeyING) {
+				// This stores the key in the row selected now, which may differ from the row
+				// selected when capture started.
+				listBox6.Items[listBox1.SelectedIndex] = e.KeyChar;
+				// Moving focus off button6 raises button6_Leave, which ends capture mode and
+				// restores the group title.
+				button3.Focus();
+			}
+		}
+
+		private void button9_Click(object sender, EventArgs e) {
+			if(listBox1.SelectedIndex != -1) {
+				// numericUpDown1.Value is a decimal. Convert.ToInt32 rounds it when it is used as
+				// a step.
+				listBox7.Items[listBox1.SelectedIndex] = numericUpDown1.Value;
+			} else MessageBox.Show("请选择一项！", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
+		}
+
+		private void Counter_KeyPress(object sender, KeyPressEventArgs e) {
+			// KeyPreview is on, so this runs before focused controls see the key. It is skipped
+			// while a shortcut is being captured and while the name box has focus, so typing a
+			// name does not count.
+			if (!hotKeyING && listBox6.Items.Contains(e.KeyChar) && !textBox1.Focused) {
+				List<char> items = new List<char>();
+				for (int i = 0; i < listBox6.Items.Count; i++) {
+					// The unboxing cast needs every listBox6 item to be a char. Add stores the
+					// char '1' and button6_KeyPress stores e.KeyChar, so anything else put there
+					// makes this throw.
+					items.Add((char)listBox6.Items[i]);
+				}
+				// IndexOf(key, ++index) resumes the search after the last match, so every counter
+				// sharing this key is increased. The loop ends when IndexOf returns -1.
+				for (int index = items.IndexOf(e.KeyChar); index < listBox6.Items.Count && index >= 0; index = items.IndexOf(e.KeyChar, ++index)) {
+					listBox5.Items[index] =
+					Convert.ToInt32(listBox5.Items[index]) +
+					Convert.ToInt32(listBox7.Items[index]);
+				}
+			}
+		}
+
+        private void Counter_Load(object sender, EventArgs e) {
+			ToolTip toolTip = new ToolTip();
+			toolTip.SetToolTip(button3, "快捷键有问题时摁");
+			toolTip.AutoPopDelay = 50000;
+			toolTip.InitialDelay = 0;
+			toolTip.ReshowDelay = 0;
+		}
+
+        private void button4_Click(object sender, EventArgs e) {
+			if (listBox1.SelectedIndex != -1) {
+				listBox5.Items[listBox1.SelectedIndex] = 0;
+			}
+			else MessageBox.Show("请选择一项！", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
+		}
+
+		/// <summary>
+		/// 清理所有正在使用的资源。
+		/// </summary>
+		/// <param name="disposing">如果应释放托管资源，为 true；否则为 false。</param>
+		protected override void Dispose(bool disposing) {
+			if (disposing && (components != null)) {
+				components.Dispose();
+			}
+			base.Dispose(disposing);
+		}
+
+		#region Windows 窗体设计器生成的代码
+
+		/// <summary>
+		/// 设计器支持所需的方法 - 不要修改
+		/// 使用代码编辑器修改此方法的内容。
+		/// </summary>
+		private void InitializeComponent() {
+			listBox1 = new ListBox();
+			textBox1 = new TextBox();
+			button1 = new Button();
+			numericUpDown1 = new NumericUpDown();
+			groupBox1 = new GroupBox();
+			button8 = new Button();
+			button7 = new Button();
+			groupBox2 = new GroupBox();
+			button4 = new Button();
+			button2 = new Button();
+			listBox5 = new ListBox();
+			button5 = new Button();
+			groupBox3 = new GroupBox();
+			listBox6 = new ListBox();
+			button6 = new Button();
+			groupBox4 = new GroupBox();
+			listBox7 = new ListBox();
+			button9 = new Button();
+			button3 = new Button();
+			label5 = new Label();
+			((ISupportInitialize)(numericUpDown1)).BeginInit();
+			groupBox1.SuspendLayout();
+			groupBox2.SuspendLayout();
+			groupBox3.SuspendLayout();
+			groupBox4.SuspendLayout();
+			SuspendLayout();
+			// 
+			// listBox1
+			// 
+			listBox1.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right);
+			listBox1.FormattingEnabled = true;
+			listBox1.ItemHeight = 12;
+			listBox1.Location = new Point(0, 50);
+			listBox1.Name = "listBox1";
+			listBox1.Size = new Size(234, 244);
+			listBox1.TabIndex = 0;
+			// 
+			// textBox1
+			// 
+			textBox1.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right);
+			textBox1.Location = new Point(6, 23);
+			textBox1.Name = "textBox1";
+			textBox1.Size = new Size(81, 21);
+			textBox1.TabIndex = 10;
+			textBox1.KeyPress += new KeyPressEventHandler(textBox1_KeyPress);
+			// 
+			// button1
+			// 
+			button1.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Right);
+			button1.Location = new Point(191, 21);
+			button1.Name = "button1";
+			button1.Size = new Size(37, 23);
+			button1.TabIndex = 11;
+			button1.Text = "删除";
+			button1.UseVisualStyleBackColor = true;
+			button1.Click += new EventHandler(button1_Click);
+			// 
+			// numericUpDown1
+			// 
+			numericUpDown1.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right);
+			numericUpDown1.Location = new Point(6, 23);
+			numericUpDown1.Name = "numericUpDown1";
+			numericUpDown1.Size = new Size(38, 21);
+			numericUpDown1.TabIndex = 13;
+			// 
+			// groupBox1
+			// 
+			groupBox1.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right);
+			groupBox1.Controls.Add(button8);
+			groupBox1.Controls.Add(button7);
+			groupBox1.Controls.Add(listBox1);
+			groupBox1.Controls.Add(textBox1);
+			groupBox1.Controls.Add(button1);
+			groupBox1.Location = new Point(12, 55);
+			groupBox1.Name = "groupBox1";
+			groupBox1.Size = new Size(234, 294);
+			groupBox1.TabIndex = 16;
+			groupBox1.TabStop = false;
+			groupBox1.Text = "名称";
+			// 
+			// button8
+			// 
+			button8.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Right);
+			button8.Location = new Point(93, 21);
+			button8.Name = "button8";
+			button8.Size = new Size(37, 23);
+			button8.TabIndex = 13;
+			button8.Text = "添加";
+			button8.UseVisualStyleBackColor = true;
+			button8.Click += new EventHandler(button8_Click);
+			// 
+			// button7
+			// 
+			button7.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Right);
+			button7.Location = new Point(136, 21);
+			button7.Name = "button7";
+			button7.Size = new Size(49, 23);
+			button7.TabIndex = 12;
+			button7.Text = "重命名";
+			button7.UseVisualStyleBackColor = true;
+			button7.Click += new EventHandler(button7_Click);
+			// 
+			// groupBox2
+			// 
+			groupBox2.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right);
+			groupBox2.Controls.Add(button4);
+			groupBox2.Controls.Add(button2);
+			groupBox2.Controls.Add(listBox5);
+			groupBox2.Controls.Add(button5);
+			groupBox2.Location = new Point(252, 55);
+			groupBox2.Name = "groupBox2";
+			groupBox2.Size = new Size(137, 294);
+			groupBox2.TabIndex = 17;
+			groupBox2.TabStop = false;
+			groupBox2.Text = "计数";
+			// 
+			// button4
+			// 
+			button4.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right);
+			button4.Location = new Point(94, 20);
+			button4.Name = "button4";
+			button4.Size = new Size(37, 23);
+			button4.TabIndex = 13;
+			button4.Text = "重置";
+			button4.UseVisualStyleBackColor = true;
+			button4.Click += new EventHandler(button4_Click);
+			// 
+			// button2
+			// 
+			button2.Location = new Point(51, 20);
+			button2.Name = "button2";
+			button2.Size = new Size(37, 23);
+			button2.TabIndex = 12;
+			button2.Text = "减少";
+			button2.UseVisualStyleBackColor = true;
+			button2.Click += new EventHandler(button2_Click);
+			// 
+			// listBox5
+			// 
+			listBox5.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right);
+			listBox5.FormattingEnabled = true;
+			listBox5.ItemHeight = 12;
+			listBox5.Location = new Point(0, 50);
+			listBox5.Name = "listBox5";
+			listBox5.SelectionMode = SelectionMode.None;
+			listBox5.Size = new Size(137, 244);
+			listBox5.TabIndex = 0;
+			// 
+			// button5
+			// 
+			button5.Location = new Point(6, 21);
+			button5.Name = "button5";
+			button5.Size = new Size(39, 23);
+			button5.TabIndex = 11;
+			button5.Text = "增加";
+			button5.UseVisualStyleBackColor = true;
+			button5.Click += new EventHandler(button5_Click);
+			// 
+			// groupBox3
+			// 
+			groupBox3.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right);
+			groupBox3.Controls.Add(listBox6);
+			groupBox3.Controls.Add(button6);
+			groupBox3.Location = new Point(395, 55);
+			groupBox3.Name = "groupBox3";
+			groupBox3.Size = new Size(78, 294);
+			groupBox3.TabIndex = 18;
+			groupBox3.TabStop = false;
+			groupBox3.Tag = "0";
+			groupBox3.Text = "快捷键";
+			// 
+			// listBox6
+			// 
+			listBox6.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right);
+			listBox6.FormattingEnabled = true;
+			listBox6.ItemHeight = 12;
+			listBox6.Location = new Point(0, 50);
+			listBox6.Name = "listBox6";
+			listBox6.SelectionMode = SelectionMode.None;
+			listBox6.Size = new Size(78, 244);
+			listBox6.TabIndex = 0;
+			// 
+			// button6
+			// 
+			button6.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right);
+			button6.Location = new Point(6, 21);
+			button6.Name = "button6";
+			button6.Size = new Size(66, 23);
+			button6.TabIndex = 11;
+			button6.Text = "设定";
+			button6.UseVisualStyleBackColor = true;
+			button6.Click += new EventHandler(button6_Click);
+			button6.KeyPress += new KeyPressEventHandler(button6_KeyPress);
+			button6.Leave += new EventHandler(button6_Leave);
+			// 
+			// groupBox4
+			// 
+			groupBox4.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right);
+			groupBox4.Controls.Add(listBox7);
+			groupBox4.Controls.Add(button9);
+			groupBox4.Controls.Add(numericUpDown1);
+			groupBox4.Location = new Point(479, 55);
+			groupBox4.Name = "groupBox4";
+			groupBox4.Size = new Size(93, 294);
+			groupBox4.TabIndex = 19;
+			groupBox4.TabStop = false;
+			groupBox4.Text = "每次增加";
+			// 
+			// listBox7
+			// 
+			listBox7.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right);
+			listBox7.FormattingEnabled = true;
+			listBox7.ItemHeight = 12;
+			listBox7.Location = new Point(0, 50);
+			listBox7.Name = "listBox7";
+			listBox7.SelectionMode = SelectionMode.None;
+			listBox7.Size = new Size(93, 244);
+			listBox7.TabIndex = 0;
+			// 
+			// button9
+			// 
+			button9.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Right);
+			button9.Location = new Point(50, 20);
+			button9.Name = "button9";
+			button9.Size = new Size(37, 23);
+			button9.TabIndex = 11;
+			button9.Text = "设定";
+			button9.UseVisualStyleBackColor = true;
+			button9.Click += new EventHandler(button9_Click);
+			// 
+			// button3
+			// 
+			button3.Location = new Point(144, 31);
+			button3.Name = "button3";
+			button3.Size = new Size(75, 23);
+			button3.TabIndex = 20;
+			button3.Text = "获取焦点";
+			button3.UseVisualStyleBackColor = true;
+			// 
+			// label5
+			// 
+			label5.AutoSize = true;
+			label5.Font = new Font("宋体", 32F);
+			label5.Location = new Point(4, 9);
+			label5.Name = "label5";
+			label5.Size = new Size(148, 43);
+			label5.TabIndex = 8;
+			label5.Text = "计数器";
+			// 
+			// NumCounter
+			// 
+			AutoScaleDimensions = new SizeF(6F, 12F);
+			AutoScaleMode = AutoScaleMode.Font;
+			ClientSize = new Size(584, 361);
+			Controls.Add(button3);
+			Controls.Add(groupBox4);
+			Controls.Add(groupBox3);
+			Controls.Add(groupBox2);
+			Controls.Add(groupBox1);
+			Controls.Add(label5);
+			KeyPreview = true;
+			MinimumSize = new Size(600, 400);
+			Name = "NumCounter";
+			Text = "计数器";
+			Load += new EventHandler(Counter_Load);
+			KeyPress += new KeyPressEventHandler(Counter_KeyPress);
+			((ISupportInitialize)(numericUpDown1)).EndInit();
+			groupBox1.ResumeLayout(false);
+			groupBox1.PerformLayout();
+			groupBox2.ResumeLayout(false);
+			groupBox3.ResumeLayout(false);
+			groupBox4.ResumeLayout(false);
+			ResumeLayout(false);
+			PerformLayout();
+
+		}
+
+        #endregion
+
+        /// <summary>
+        /// 必需的设计器变量。
+        /// </summary>
+        private System.ComponentModel.IContainer components = null;
+    }
+}
