@@ -1,0 +1,145 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Xunit;
+
+namespace 康康的实用工具包 {
+	public class NumCounterTests : IDisposable {
+		private readonly NumCounter form = new NumCounter();
+
+		public NumCounterTests() {
+			form.Show();
+		}
+
+		public void Dispose() {
+			form.Dispose();
+		}
+
+		private T Get<T>(string name) where T : Control {
+			return (T)form.Controls.Find(name, true).Single();
+		}
+
+		private object[] Column(string listBox) {
+			return Get<ListBox>(listBox).Items.Cast<object>().ToArray();
+		}
+
+		private void Click(string button) {
+			Get<Button>(button).PerformClick();
+		}
+
+		private static void Press(Control control, char key) {
+			typeof(Control).GetMethod("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic)
+				.Invoke(control, new object[] { new KeyPressEventArgs(key) });
+		}
+
+		private void Add(params string[] names) {
+			foreach (string name in names) {
+				Get<TextBox>("textBox1").Text = name;
+				Click("button8");
+			}
+		}
+
+		[Fact]
+		public void StartOpensTheWindow() {
+			string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "NumCounter.exe");
+			using (Process process = Process.Start("mono", "\"" + exe + "\"")) {
+				Thread.Sleep(4000);
+				bool running = !process.HasExited;
+				if (running) process.Kill();
+				Assert.True(running);
+			}
+		}
+
+		[Fact]
+		public void AddByButtonAndEnterPutsNewRowOnTopSelected() {
+			Add("甲");
+			TextBox name = Get<TextBox>("textBox1");
+			name.Text = "乙";
+			Press(name, (char)13);
+			Assert.Equal(new object[] { "乙", "甲" }, Column("listBox1"));
+			Assert.Equal(new object[] { 0, 0 }, Column("listBox5"));
+			Assert.Equal(new object[] { '1', '1' }, Column("listBox6"));
+			Assert.Equal(new object[] { 1, 1 }, Column("listBox7"));
+			Assert.Equal(0, Get<ListBox>("listBox1").SelectedIndex);
+			Assert.Equal(string.Empty, name.Text);
+		}
+
+		[Fact]
+		public void RenameChangesOnlySelectedName() {
+			Add("甲", "乙");
+			Get<ListBox>("listBox1").SelectedIndex = 1;
+			Get<TextBox>("textBox1").Text = "丙";
+			Click("button7");
+			Assert.Equal(new object[] { "乙", "丙" }, Column("listBox1"));
+		}
+
+		[Fact]
+		public void DeleteRemovesSelectedRowFromAllColumns() {
+			Add("甲", "乙", "丙");
+			Get<ListBox>("listBox1").SelectedIndex = 1;
+			Get<NumericUpDown>("numericUpDown1").Value = 5;
+			Click("button9");
+			Get<ListBox>("listBox1").SelectedIndex = 2;
+			Click("button5");
+			Get<ListBox>("listBox1").SelectedIndex = 1;
+			Click("button1");
+			Assert.Equal(new object[] { "丙", "甲" }, Column("listBox1"));
+			Assert.Equal(new object[] { 0, 1 }, Column("listBox5"));
+			Assert.Equal(2, Column("listBox6").Length);
+			Assert.Equal(new object[] { 1, 1 }, Column("listBox7"));
+		}
+
+		[Fact]
+		public void StepIsStoredAndCountsMoveByItThenReset() {
+			Add("甲", "乙");
+			Get<NumericUpDown>("numericUpDown1").Value = 3;
+			Click("button9");
+			Assert.Equal(3m, Column("listBox7")[0]);
+			Click("button5");
+			Click("button5");
+			Click("button2");
+			Assert.Equal(new object[] { 3, 0 }, Column("listBox5"));
+			Click("button4");
+			Assert.Equal(new object[] { 0, 0 }, Column("listBox5"));
+		}
+
+		[Fact]
+		public void ShortcutIsCapturedOnceAndSecondClickCancels() {
+			Add("甲", "乙");
+			Button set = Get<Button>("button6");
+			GroupBox group = Get<GroupBox>("groupBox3");
+			set.Focus();
+			set.PerformClick();
+			Assert.Equal("请按下任意键", group.Text);
+			Press(form, '1');
+			Press(set, 'a');
+			Assert.Equal("快捷键", group.Text);
+			Assert.Equal(new object[] { 'a', '1' }, Column("listBox6"));
+			Assert.Equal(new object[] { 0, 0 }, Column("listBox5"));
+			set.Focus();
+			set.PerformClick();
+			set.PerformClick();
+			Assert.Equal("快捷键", group.Text);
+			Press(set, 'b');
+			Assert.Equal(new object[] { 'a', '1' }, Column("listBox6"));
+		}
+
+		[Fact]
+		public void ShortcutCountsEveryRowWithThatKeyButNotWhileTyping() {
+			Add("甲", "乙", "丙");
+			Get<NumericUpDown>("numericUpDown1").Value = 2;
+			Click("button9");
+			Get<Button>("button3").Focus();
+			Press(form, '1');
+			Press(form, 'x');
+			Assert.Equal(new object[] { 2, 1, 1 }, Column("listBox5"));
+			Get<TextBox>("textBox1").Focus();
+			Press(form, '1');
+			Assert.Equal(new object[] { 2, 1, 1 }, Column("listBox5"));
+		}
+	}
+}
