@@ -7,26 +7,26 @@ using System.Windows.Forms;
 
 namespace 康康的实用工具包 {
     /// <summary>
-    /// Four list boxes act as parallel columns, all indexed by one counter: listBox1 holds names,
-    /// listBox5 counts, listBox6 shortcut chars and listBox7 steps. Every insert and remove must
-    /// touch all four at the same index.
+    /// Four list boxes act as parallel columns, all indexed by one counter: nameListBox holds
+    /// names, countListBox counts, hotKeyListBox shortcut chars and stepListBox steps. Every insert
+    /// and remove must touch all four at the same index.
     /// </summary>
     public class NumCounter : Form {
-		private ListBox listBox1;
-		private TextBox textBox1;
+		private ListBox nameListBox;
+		private TextBox nameTextBox;
 		private Button button1;
-		private NumericUpDown numericUpDown1;
+		private NumericUpDown stepNumericUpDown;
 		private GroupBox groupBox1;
 		private Button button8;
 		private Button button7;
 		private GroupBox groupBox2;
-		private ListBox listBox5;
+		private ListBox countListBox;
 		private Button button5;
 		private GroupBox groupBox3;
-		private ListBox listBox6;
+		private ListBox hotKeyListBox;
 		private Button button6;
 		private GroupBox groupBox4;
-		private ListBox listBox7;
+		private ListBox stepListBox;
 		private Button button9;
 		private Button button2;
 		private Button button3;
@@ -36,11 +36,11 @@ namespace 康康的实用工具包 {
         private void Add(string name) {
 			// New counters go to the top and are selected. They start with count 0, shortcut '1'
 			// and step 1.
-			listBox1.Items.Insert(0, name);
-			listBox5.Items.Insert(0, 0);
-			listBox6.Items.Insert(0, '1');
-			listBox7.Items.Insert(0, 1);
-			listBox1.SelectedIndex = 0;
+			nameListBox.Items.Insert(0, name);
+			countListBox.Items.Insert(0, 0);
+			hotKeyListBox.Items.Insert(0, '1');
+			stepListBox.Items.Insert(0, 1);
+			nameListBox.SelectedIndex = 0;
 		}
 
 
@@ -77,22 +77,22 @@ namespace 康康的实用工具包 {
         }
 
         private void button8_Click(object sender, EventArgs e) {
-			if (textBox1.Text != string.Empty) {
-				Add(textBox1.Text);
-				textBox1.Text = string.Empty;
+			if (nameTextBox.Text != string.Empty) {
+				Add(nameTextBox.Text);
+				nameTextBox.Text = string.Empty;
 			} else MessageBox.Show("请输入名称！", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
 		}
 
 		private void button7_Click(object sender, EventArgs e) {
-			if (listBox1.SelectedIndex != -1) {
-				if (textBox1.Text != string.Empty)
-					listBox1.Items[listBox1.SelectedIndex] = textBox1.Text;
+			if (nameListBox.SelectedIndex != -1) {
+				if (nameTextBox.Text != string.Empty)
+					nameListBox.Items[nameListBox.SelectedIndex] = nameTextBox.Text;
 				else MessageBox.Show("请输入名称！", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
 			}
 			else MessageBox.Show("请选择一项！", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
 		}
 
-        private void textBox1_KeyPress(object sender, KeyPressEventArgs e) {
+        private void nameTextBox_KeyPress(object sender, KeyPressEventArgs e) {
             // 13 is the Enter character. Handling it adds the name and suppresses the beep.
             if (e.KeyChar == 13) {
 				button8_Click(sender, new EventArgs());
@@ -101,41 +101,41 @@ namespace 康康的实用工具包 {
         }
 
         private void button1_Click(object sender, EventArgs e) {
-			if (listBox1.SelectedIndex != -1) {
-				int index = listBox1.SelectedIndex;
+			if (nameListBox.SelectedIndex != -1) {
+				int index = nameListBox.SelectedIndex;
 				// The index is read before any removal because removing the item changes
 				// SelectedIndex.
-				listBox1.Items.RemoveAt(index);
-				listBox5.Items.RemoveAt(index);
-				listBox6.Items.RemoveAt(index);
-				listBox7.Items.RemoveAt(index);
+				nameListBox.Items.RemoveAt(index);
+				countListBox.Items.RemoveAt(index);
+				hotKeyListBox.Items.RemoveAt(index);
+				stepListBox.Items.RemoveAt(index);
 			} else MessageBox.Show("请选择一项！", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
 		}
 
 		private void button5_Click(object sender, EventArgs e) {
-			if (listBox1.SelectedIndex != -1) {
-				listBox5.Items[listBox1.SelectedIndex] =
-				Convert.ToInt32(listBox5.Items[listBox1.SelectedIndex]) +
-				Convert.ToInt32(listBox7.Items[listBox1.SelectedIndex]);
+			if (nameListBox.SelectedIndex != -1) {
+				countListBox.Items[nameListBox.SelectedIndex] =
+				Convert.ToInt32(countListBox.Items[nameListBox.SelectedIndex]) +
+				Convert.ToInt32(stepListBox.Items[nameListBox.SelectedIndex]);
 			}
 			else MessageBox.Show("请选择一项！", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
 		}
 
 		private void button2_Click(object sender, EventArgs e) {
-			if (listBox1.SelectedIndex != -1) {
-				listBox5.Items[listBox1.SelectedIndex] =
-				Convert.ToInt32(listBox5.Items[listBox1.SelectedIndex]) -
-				Convert.ToInt32(listBox7.Items[listBox1.SelectedIndex]);
+			if (nameListBox.SelectedIndex != -1) {
+				countListBox.Items[nameListBox.SelectedIndex] =
+				Convert.ToInt32(countListBox.Items[nameListBox.SelectedIndex]) -
+				Convert.ToInt32(stepListBox.Items[nameListBox.SelectedIndex]);
 			}
 			else MessageBox.Show("请选择一项！", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
 		}
 
 		private void button6_Click(object sender, EventArgs e) {
-			if (listBox1.SelectedIndex != -1) {
+			if (nameListBox.SelectedIndex != -1) {
 				// A second click while capturing cancels it by moving focus away, which also
 				// raises button6_Leave.
 				if (hotKeyING == true) {
-					listBox1.Focus();
+					nameListBox.Focus();
 				} else {
 					groupBox3.Text = "请按下任意键";
 					hotKeyING = true;
@@ -153,7 +153,7 @@ namespace 康康的实用工具包 {
 			if (hotKeyING) {
 				// This stores the key in the row selected now, which may differ from the row
 				// selected when capture started.
-				listBox6.Items[listBox1.SelectedIndex] = e.KeyChar;
+				hotKeyListBox.Items[nameListBox.SelectedIndex] = e.KeyChar;
 				// Moving focus off button6 raises button6_Leave, which ends capture mode and
 				// restores the group title.
 				button3.Focus();
@@ -161,10 +161,10 @@ namespace 康康的实用工具包 {
 		}
 
 		private void button9_Click(object sender, EventArgs e) {
-			if(listBox1.SelectedIndex != -1) {
-				// numericUpDown1.Value is a decimal. Convert.ToInt32 rounds it when it is used as
+			if(nameListBox.SelectedIndex != -1) {
+				// stepNumericUpDown.Value is a decimal. Convert.ToInt32 rounds it when it is used as
 				// a step.
-				listBox7.Items[listBox1.SelectedIndex] = numericUpDown1.Value;
+				stepListBox.Items[nameListBox.SelectedIndex] = stepNumericUpDown.Value;
 			} else MessageBox.Show("请选择一项！", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
 		}
 
@@ -172,20 +172,20 @@ namespace 康康的实用工具包 {
 			// KeyPreview is on, so this runs before focused controls see the key. It is skipped
 			// while a shortcut is being captured and while the name box has focus, so typing a
 			// name does not count.
-			if (!hotKeyING && listBox6.Items.Contains(e.KeyChar) && !textBox1.Focused) {
+			if (!hotKeyING && hotKeyListBox.Items.Contains(e.KeyChar) && !nameTextBox.Focused) {
 				List<char> items = new List<char>();
-				for (int i = 0; i < listBox6.Items.Count; i++) {
-					// The unboxing cast needs every listBox6 item to be a char. Add stores the
+				for (int i = 0; i < hotKeyListBox.Items.Count; i++) {
+					// The unboxing cast needs every hotKeyListBox item to be a char. Add stores the
 					// char '1' and button6_KeyPress stores e.KeyChar, so anything else put there
 					// makes this throw.
-					items.Add((char)listBox6.Items[i]);
+					items.Add((char)hotKeyListBox.Items[i]);
 				}
 				// IndexOf(key, ++index) resumes the search after the last match, so every counter
 				// sharing this key is increased. The loop ends when IndexOf returns -1.
-				for (int index = items.IndexOf(e.KeyChar); index < listBox6.Items.Count && index >= 0; index = items.IndexOf(e.KeyChar, ++index)) {
-					listBox5.Items[index] =
-					Convert.ToInt32(listBox5.Items[index]) +
-					Convert.ToInt32(listBox7.Items[index]);
+				for (int index = items.IndexOf(e.KeyChar); index < hotKeyListBox.Items.Count && index >= 0; index = items.IndexOf(e.KeyChar, ++index)) {
+					countListBox.Items[index] =
+					Convert.ToInt32(countListBox.Items[index]) +
+					Convert.ToInt32(stepListBox.Items[index]);
 				}
 			}
 		}
@@ -199,8 +199,8 @@ namespace 康康的实用工具包 {
 		}
 
         private void button4_Click(object sender, EventArgs e) {
-			if (listBox1.SelectedIndex != -1) {
-				listBox5.Items[listBox1.SelectedIndex] = 0;
+			if (nameListBox.SelectedIndex != -1) {
+				countListBox.Items[nameListBox.SelectedIndex] = 0;
 			}
 			else MessageBox.Show("请选择一项！", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
 		}
@@ -223,51 +223,51 @@ namespace 康康的实用工具包 {
 		/// 使用代码编辑器修改此方法的内容。
 		/// </summary>
 		private void InitializeComponent() {
-			listBox1 = new ListBox();
-			textBox1 = new TextBox();
+			nameListBox = new ListBox();
+			nameTextBox = new TextBox();
 			button1 = new Button();
-			numericUpDown1 = new NumericUpDown();
+			stepNumericUpDown = new NumericUpDown();
 			groupBox1 = new GroupBox();
 			button8 = new Button();
 			button7 = new Button();
 			groupBox2 = new GroupBox();
 			button4 = new Button();
 			button2 = new Button();
-			listBox5 = new ListBox();
+			countListBox = new ListBox();
 			button5 = new Button();
 			groupBox3 = new GroupBox();
-			listBox6 = new ListBox();
+			hotKeyListBox = new ListBox();
 			button6 = new Button();
 			groupBox4 = new GroupBox();
-			listBox7 = new ListBox();
+			stepListBox = new ListBox();
 			button9 = new Button();
 			button3 = new Button();
 			label5 = new Label();
-			((ISupportInitialize)(numericUpDown1)).BeginInit();
+			((ISupportInitialize)(stepNumericUpDown)).BeginInit();
 			groupBox1.SuspendLayout();
 			groupBox2.SuspendLayout();
 			groupBox3.SuspendLayout();
 			groupBox4.SuspendLayout();
 			SuspendLayout();
 			// 
-			// listBox1
+			// nameListBox
 			// 
-			listBox1.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right);
-			listBox1.FormattingEnabled = true;
-			listBox1.ItemHeight = 12;
-			listBox1.Location = new Point(0, 50);
-			listBox1.Name = "listBox1";
-			listBox1.Size = new Size(234, 244);
-			listBox1.TabIndex = 0;
+			nameListBox.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right);
+			nameListBox.FormattingEnabled = true;
+			nameListBox.ItemHeight = 12;
+			nameListBox.Location = new Point(0, 50);
+			nameListBox.Name = "nameListBox";
+			nameListBox.Size = new Size(234, 244);
+			nameListBox.TabIndex = 0;
 			// 
-			// textBox1
+			// nameTextBox
 			// 
-			textBox1.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right);
-			textBox1.Location = new Point(6, 23);
-			textBox1.Name = "textBox1";
-			textBox1.Size = new Size(81, 21);
-			textBox1.TabIndex = 10;
-			textBox1.KeyPress += new KeyPressEventHandler(textBox1_KeyPress);
+			nameTextBox.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right);
+			nameTextBox.Location = new Point(6, 23);
+			nameTextBox.Name = "nameTextBox";
+			nameTextBox.Size = new Size(81, 21);
+			nameTextBox.TabIndex = 10;
+			nameTextBox.KeyPress += new KeyPressEventHandler(nameTextBox_KeyPress);
 			// 
 			// button1
 			// 
@@ -280,21 +280,21 @@ namespace 康康的实用工具包 {
 			button1.UseVisualStyleBackColor = true;
 			button1.Click += new EventHandler(button1_Click);
 			// 
-			// numericUpDown1
+			// stepNumericUpDown
 			// 
-			numericUpDown1.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right);
-			numericUpDown1.Location = new Point(6, 23);
-			numericUpDown1.Name = "numericUpDown1";
-			numericUpDown1.Size = new Size(38, 21);
-			numericUpDown1.TabIndex = 13;
+			stepNumericUpDown.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right);
+			stepNumericUpDown.Location = new Point(6, 23);
+			stepNumericUpDown.Name = "stepNumericUpDown";
+			stepNumericUpDown.Size = new Size(38, 21);
+			stepNumericUpDown.TabIndex = 13;
 			// 
 			// groupBox1
 			// 
 			groupBox1.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right);
 			groupBox1.Controls.Add(button8);
 			groupBox1.Controls.Add(button7);
-			groupBox1.Controls.Add(listBox1);
-			groupBox1.Controls.Add(textBox1);
+			groupBox1.Controls.Add(nameListBox);
+			groupBox1.Controls.Add(nameTextBox);
 			groupBox1.Controls.Add(button1);
 			groupBox1.Location = new Point(12, 55);
 			groupBox1.Name = "groupBox1";
@@ -330,7 +330,7 @@ namespace 康康的实用工具包 {
 			groupBox2.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right);
 			groupBox2.Controls.Add(button4);
 			groupBox2.Controls.Add(button2);
-			groupBox2.Controls.Add(listBox5);
+			groupBox2.Controls.Add(countListBox);
 			groupBox2.Controls.Add(button5);
 			groupBox2.Location = new Point(252, 55);
 			groupBox2.Name = "groupBox2";
@@ -360,16 +360,16 @@ namespace 康康的实用工具包 {
 			button2.UseVisualStyleBackColor = true;
 			button2.Click += new EventHandler(button2_Click);
 			// 
-			// listBox5
+			// countListBox
 			// 
-			listBox5.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right);
-			listBox5.FormattingEnabled = true;
-			listBox5.ItemHeight = 12;
-			listBox5.Location = new Point(0, 50);
-			listBox5.Name = "listBox5";
-			listBox5.SelectionMode = SelectionMode.None;
-			listBox5.Size = new Size(137, 244);
-			listBox5.TabIndex = 0;
+			countListBox.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right);
+			countListBox.FormattingEnabled = true;
+			countListBox.ItemHeight = 12;
+			countListBox.Location = new Point(0, 50);
+			countListBox.Name = "countListBox";
+			countListBox.SelectionMode = SelectionMode.None;
+			countListBox.Size = new Size(137, 244);
+			countListBox.TabIndex = 0;
 			// 
 			// button5
 			// 
@@ -384,7 +384,7 @@ namespace 康康的实用工具包 {
 			// groupBox3
 			// 
 			groupBox3.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right);
-			groupBox3.Controls.Add(listBox6);
+			groupBox3.Controls.Add(hotKeyListBox);
 			groupBox3.Controls.Add(button6);
 			groupBox3.Location = new Point(395, 55);
 			groupBox3.Name = "groupBox3";
@@ -394,16 +394,16 @@ namespace 康康的实用工具包 {
 			groupBox3.Tag = "0";
 			groupBox3.Text = "快捷键";
 			// 
-			// listBox6
+			// hotKeyListBox
 			// 
-			listBox6.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right);
-			listBox6.FormattingEnabled = true;
-			listBox6.ItemHeight = 12;
-			listBox6.Location = new Point(0, 50);
-			listBox6.Name = "listBox6";
-			listBox6.SelectionMode = SelectionMode.None;
-			listBox6.Size = new Size(78, 244);
-			listBox6.TabIndex = 0;
+			hotKeyListBox.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right);
+			hotKeyListBox.FormattingEnabled = true;
+			hotKeyListBox.ItemHeight = 12;
+			hotKeyListBox.Location = new Point(0, 50);
+			hotKeyListBox.Name = "hotKeyListBox";
+			hotKeyListBox.SelectionMode = SelectionMode.None;
+			hotKeyListBox.Size = new Size(78, 244);
+			hotKeyListBox.TabIndex = 0;
 			// 
 			// button6
 			// 
@@ -421,9 +421,9 @@ namespace 康康的实用工具包 {
 			// groupBox4
 			// 
 			groupBox4.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right);
-			groupBox4.Controls.Add(listBox7);
+			groupBox4.Controls.Add(stepListBox);
 			groupBox4.Controls.Add(button9);
-			groupBox4.Controls.Add(numericUpDown1);
+			groupBox4.Controls.Add(stepNumericUpDown);
 			groupBox4.Location = new Point(479, 55);
 			groupBox4.Name = "groupBox4";
 			groupBox4.Size = new Size(93, 294);
@@ -431,16 +431,16 @@ namespace 康康的实用工具包 {
 			groupBox4.TabStop = false;
 			groupBox4.Text = "每次增加";
 			// 
-			// listBox7
+			// stepListBox
 			// 
-			listBox7.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right);
-			listBox7.FormattingEnabled = true;
-			listBox7.ItemHeight = 12;
-			listBox7.Location = new Point(0, 50);
-			listBox7.Name = "listBox7";
-			listBox7.SelectionMode = SelectionMode.None;
-			listBox7.Size = new Size(93, 244);
-			listBox7.TabIndex = 0;
+			stepListBox.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right);
+			stepListBox.FormattingEnabled = true;
+			stepListBox.ItemHeight = 12;
+			stepListBox.Location = new Point(0, 50);
+			stepListBox.Name = "stepListBox";
+			stepListBox.SelectionMode = SelectionMode.None;
+			stepListBox.Size = new Size(93, 244);
+			stepListBox.TabIndex = 0;
 			// 
 			// button9
 			// 
@@ -489,7 +489,7 @@ namespace 康康的实用工具包 {
 			Text = "计数器";
 			Load += new EventHandler(Counter_Load);
 			KeyPress += new KeyPressEventHandler(Counter_KeyPress);
-			((ISupportInitialize)(numericUpDown1)).EndInit();
+			((ISupportInitialize)(stepNumericUpDown)).EndInit();
 			groupBox1.ResumeLayout(false);
 			groupBox1.PerformLayout();
 			groupBox2.ResumeLayout(false);

@@ -38,7 +38,7 @@ namespace 康康的实用工具包 {
 
 		private void Add(params string[] names) {
 			foreach (string name in names) {
-				Get<TextBox>("textBox1").Text = name;
+				Get<TextBox>("nameTextBox").Text = name;
 				Click("button8");
 			}
 		}
@@ -57,54 +57,54 @@ namespace 康康的实用工具包 {
 		[Fact]
 		public void AddByButtonAndEnterPutsNewRowOnTopSelected() {
 			Add("甲");
-			TextBox name = Get<TextBox>("textBox1");
+			TextBox name = Get<TextBox>("nameTextBox");
 			name.Text = "乙";
 			Press(name, (char)13);
-			Assert.Equal(new object[] { "乙", "甲" }, Column("listBox1"));
-			Assert.Equal(new object[] { 0, 0 }, Column("listBox5"));
-			Assert.Equal(new object[] { '1', '1' }, Column("listBox6"));
-			Assert.Equal(new object[] { 1, 1 }, Column("listBox7"));
-			Assert.Equal(0, Get<ListBox>("listBox1").SelectedIndex);
+			Assert.Equal(new object[] { "乙", "甲" }, Column("nameListBox"));
+			Assert.Equal(new object[] { 0, 0 }, Column("countListBox"));
+			Assert.Equal(new object[] { '1', '1' }, Column("hotKeyListBox"));
+			Assert.Equal(new object[] { 1, 1 }, Column("stepListBox"));
+			Assert.Equal(0, Get<ListBox>("nameListBox").SelectedIndex);
 			Assert.Equal(string.Empty, name.Text);
 		}
 
 		[Fact]
 		public void RenameChangesOnlySelectedName() {
 			Add("甲", "乙");
-			Get<ListBox>("listBox1").SelectedIndex = 1;
-			Get<TextBox>("textBox1").Text = "丙";
+			Get<ListBox>("nameListBox").SelectedIndex = 1;
+			Get<TextBox>("nameTextBox").Text = "丙";
 			Click("button7");
-			Assert.Equal(new object[] { "乙", "丙" }, Column("listBox1"));
+			Assert.Equal(new object[] { "乙", "丙" }, Column("nameListBox"));
 		}
 
 		[Fact]
 		public void DeleteRemovesSelectedRowFromAllColumns() {
 			Add("甲", "乙", "丙");
-			Get<ListBox>("listBox1").SelectedIndex = 1;
-			Get<NumericUpDown>("numericUpDown1").Value = 5;
+			Get<ListBox>("nameListBox").SelectedIndex = 1;
+			Get<NumericUpDown>("stepNumericUpDown").Value = 5;
 			Click("button9");
-			Get<ListBox>("listBox1").SelectedIndex = 2;
+			Get<ListBox>("nameListBox").SelectedIndex = 2;
 			Click("button5");
-			Get<ListBox>("listBox1").SelectedIndex = 1;
+			Get<ListBox>("nameListBox").SelectedIndex = 1;
 			Click("button1");
-			Assert.Equal(new object[] { "丙", "甲" }, Column("listBox1"));
-			Assert.Equal(new object[] { 0, 1 }, Column("listBox5"));
-			Assert.Equal(2, Column("listBox6").Length);
-			Assert.Equal(new object[] { 1, 1 }, Column("listBox7"));
+			Assert.Equal(new object[] { "丙", "甲" }, Column("nameListBox"));
+			Assert.Equal(new object[] { 0, 1 }, Column("countListBox"));
+			Assert.Equal(2, Column("hotKeyListBox").Length);
+			Assert.Equal(new object[] { 1, 1 }, Column("stepListBox"));
 		}
 
 		[Fact]
 		public void StepIsStoredAndCountsMoveByItThenReset() {
 			Add("甲", "乙");
-			Get<NumericUpDown>("numericUpDown1").Value = 3;
+			Get<NumericUpDown>("stepNumericUpDown").Value = 3;
 			Click("button9");
-			Assert.Equal(3m, Column("listBox7")[0]);
+			Assert.Equal(3m, Column("stepListBox")[0]);
 			Click("button5");
 			Click("button5");
 			Click("button2");
-			Assert.Equal(new object[] { 3, 0 }, Column("listBox5"));
+			Assert.Equal(new object[] { 3, 0 }, Column("countListBox"));
 			Click("button4");
-			Assert.Equal(new object[] { 0, 0 }, Column("listBox5"));
+			Assert.Equal(new object[] { 0, 0 }, Column("countListBox"));
 		}
 
 		[Fact]
@@ -118,28 +118,28 @@ namespace 康康的实用工具包 {
 			Press(form, '1');
 			Press(set, 'a');
 			Assert.Equal("快捷键", group.Text);
-			Assert.Equal(new object[] { 'a', '1' }, Column("listBox6"));
-			Assert.Equal(new object[] { 0, 0 }, Column("listBox5"));
+			Assert.Equal(new object[] { 'a', '1' }, Column("hotKeyListBox"));
+			Assert.Equal(new object[] { 0, 0 }, Column("countListBox"));
 			set.Focus();
 			set.PerformClick();
 			set.PerformClick();
 			Assert.Equal("快捷键", group.Text);
 			Press(set, 'b');
-			Assert.Equal(new object[] { 'a', '1' }, Column("listBox6"));
+			Assert.Equal(new object[] { 'a', '1' }, Column("hotKeyListBox"));
 		}
 
 		[Fact]
 		public void ShortcutCountsEveryRowWithThatKeyButNotWhileTyping() {
 			Add("甲", "乙", "丙");
-			Get<NumericUpDown>("numericUpDown1").Value = 2;
+			Get<NumericUpDown>("stepNumericUpDown").Value = 2;
 			Click("button9");
 			Get<Button>("button3").Focus();
 			Press(form, '1');
 			Press(form, 'x');
-			Assert.Equal(new object[] { 2, 1, 1 }, Column("listBox5"));
-			Get<TextBox>("textBox1").Focus();
+			Assert.Equal(new object[] { 2, 1, 1 }, Column("countListBox"));
+			Get<TextBox>("nameTextBox").Focus();
 			Press(form, '1');
-			Assert.Equal(new object[] { 2, 1, 1 }, Column("listBox5"));
+			Assert.Equal(new object[] { 2, 1, 1 }, Column("countListBox"));
 		}
 	}
 }
