@@ -14,23 +14,23 @@ namespace 康康的实用工具包 {
     public class NumCounter : Form {
 		private ListBox nameListBox;
 		private TextBox nameTextBox;
-		private Button button1;
+		private Button deleteButton;
 		private NumericUpDown stepNumericUpDown;
 		private GroupBox groupBox1;
-		private Button button8;
-		private Button button7;
+		private Button addButton;
+		private Button renameButton;
 		private GroupBox groupBox2;
 		private ListBox countListBox;
-		private Button button5;
+		private Button increaseButton;
 		private GroupBox groupBox3;
 		private ListBox hotKeyListBox;
-		private Button button6;
+		private Button setHotKeyButton;
 		private GroupBox groupBox4;
 		private ListBox stepListBox;
-		private Button button9;
-		private Button button2;
-		private Button button3;
-		private Button button4;
+		private Button setStepButton;
+		private Button decreaseButton;
+		private Button focusButton;
+		private Button resetButton;
 		private Label label5;
 
         private void Add(string name) {
@@ -76,14 +76,14 @@ namespace 康康的实用工具包 {
             }
         }
 
-        private void button8_Click(object sender, EventArgs e) {
+        private void addButton_Click(object sender, EventArgs e) {
 			if (nameTextBox.Text != string.Empty) {
 				Add(nameTextBox.Text);
 				nameTextBox.Text = string.Empty;
 			} else MessageBox.Show("请输入名称！", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
 		}
 
-		private void button7_Click(object sender, EventArgs e) {
+		private void renameButton_Click(object sender, EventArgs e) {
 			if (nameListBox.SelectedIndex != -1) {
 				if (nameTextBox.Text != string.Empty)
 					nameListBox.Items[nameListBox.SelectedIndex] = nameTextBox.Text;
@@ -95,12 +95,12 @@ namespace 康康的实用工具包 {
         private void nameTextBox_KeyPress(object sender, KeyPressEventArgs e) {
             // 13 is the Enter character. Handling it adds the name and suppresses the beep.
             if (e.KeyChar == 13) {
-				button8_Click(sender, new EventArgs());
+				addButton_Click(sender, new EventArgs());
 				e.Handled = true;
             }
         }
 
-        private void button1_Click(object sender, EventArgs e) {
+        private void deleteButton_Click(object sender, EventArgs e) {
 			if (nameListBox.SelectedIndex != -1) {
 				int index = nameListBox.SelectedIndex;
 				// The index is read before any removal because removing the item changes
@@ -112,7 +112,7 @@ namespace 康康的实用工具包 {
 			} else MessageBox.Show("请选择一项！", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
 		}
 
-		private void button5_Click(object sender, EventArgs e) {
+		private void increaseButton_Click(object sender, EventArgs e) {
 			if (nameListBox.SelectedIndex != -1) {
 				countListBox.Items[nameListBox.SelectedIndex] =
 				Convert.ToInt32(countListBox.Items[nameListBox.SelectedIndex]) +
@@ -121,7 +121,7 @@ namespace 康康的实用工具包 {
 			else MessageBox.Show("请选择一项！", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
 		}
 
-		private void button2_Click(object sender, EventArgs e) {
+		private void decreaseButton_Click(object sender, EventArgs e) {
 			if (nameListBox.SelectedIndex != -1) {
 				countListBox.Items[nameListBox.SelectedIndex] =
 				Convert.ToInt32(countListBox.Items[nameListBox.SelectedIndex]) -
@@ -130,10 +130,10 @@ namespace 康康的实用工具包 {
 			else MessageBox.Show("请选择一项！", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
 		}
 
-		private void button6_Click(object sender, EventArgs e) {
+		private void setHotKeyButton_Click(object sender, EventArgs e) {
 			if (nameListBox.SelectedIndex != -1) {
 				// A second click while capturing cancels it by moving focus away, which also
-				// raises button6_Leave.
+				// raises setHotKeyButton_Leave.
 				if (hotKeyING == true) {
 					nameListBox.Focus();
 				} else {
@@ -144,23 +144,23 @@ namespace 康康的实用工具包 {
 			else MessageBox.Show("请选择一项！", "错误", MessageBoxButtons.OK, MessageBoxIcon.Error);
 		}
 
-		private void button6_Leave(object sender, EventArgs e) {
+		private void setHotKeyButton_Leave(object sender, EventArgs e) {
 			hotKeyING = false;
 			groupBox3.Text = "快捷键";
 		}
 
-		private void button6_KeyPress(object sender, KeyPressEventArgs e) {
+		private void setHotKeyButton_KeyPress(object sender, KeyPressEventArgs e) {
 			if (hotKeyING) {
 				// This stores the key in the row selected now, which may differ from the row
 				// selected when capture started.
 				hotKeyListBox.Items[nameListBox.SelectedIndex] = e.KeyChar;
-				// Moving focus off button6 raises button6_Leave, which ends capture mode and
-				// restores the group title.
-				button3.Focus();
+				// Moving focus off setHotKeyButton raises setHotKeyButton_Leave, which ends capture
+				// mode and restores the group title.
+				focusButton.Focus();
 			}
 		}
 
-		private void button9_Click(object sender, EventArgs e) {
+		private void setStepButton_Click(object sender, EventArgs e) {
 			if(nameListBox.SelectedIndex != -1) {
 				// stepNumericUpDown.Value is a decimal. Convert.ToInt32 rounds it when it is used as
 				// a step.
@@ -176,8 +176,8 @@ namespace 康康的实用工具包 {
 				List<char> items = new List<char>();
 				for (int i = 0; i < hotKeyListBox.Items.Count; i++) {
 					// The unboxing cast needs every hotKeyListBox item to be a char. Add stores the
-					// char '1' and button6_KeyPress stores e.KeyChar, so anything else put there
-					// makes this throw.
+					// char '1' and setHotKeyButton_KeyPress stores e.KeyChar, so anything else put
+					// there makes this throw.
 					items.Add((char)hotKeyListBox.Items[i]);
 				}
 				// IndexOf(key, ++index) resumes the search after the last match, so every counter
@@ -192,13 +192,13 @@ namespace 康康的实用工具包 {
 
         private void Counter_Load(object sender, EventArgs e) {
 			ToolTip toolTip = new ToolTip();
-			toolTip.SetToolTip(button3, "快捷键有问题时摁");
+			toolTip.SetToolTip(focusButton, "快捷键有问题时摁");
 			toolTip.AutoPopDelay = 50000;
 			toolTip.InitialDelay = 0;
 			toolTip.ReshowDelay = 0;
 		}
 
-        private void button4_Click(object sender, EventArgs e) {
+        private void resetButton_Click(object sender, EventArgs e) {
 			if (nameListBox.SelectedIndex != -1) {
 				countListBox.Items[nameListBox.SelectedIndex] = 0;
 			}
@@ -225,23 +225,23 @@ namespace 康康的实用工具包 {
 		private void InitializeComponent() {
 			nameListBox = new ListBox();
 			nameTextBox = new TextBox();
-			button1 = new Button();
+			deleteButton = new Button();
 			stepNumericUpDown = new NumericUpDown();
 			groupBox1 = new GroupBox();
-			button8 = new Button();
-			button7 = new Button();
+			addButton = new Button();
+			renameButton = new Button();
 			groupBox2 = new GroupBox();
-			button4 = new Button();
-			button2 = new Button();
+			resetButton = new Button();
+			decreaseButton = new Button();
 			countListBox = new ListBox();
-			button5 = new Button();
+			increaseButton = new Button();
 			groupBox3 = new GroupBox();
 			hotKeyListBox = new ListBox();
-			button6 = new Button();
+			setHotKeyButton = new Button();
 			groupBox4 = new GroupBox();
 			stepListBox = new ListBox();
-			button9 = new Button();
-			button3 = new Button();
+			setStepButton = new Button();
+			focusButton = new Button();
 			label5 = new Label();
 			((ISupportInitialize)(stepNumericUpDown)).BeginInit();
 			groupBox1.SuspendLayout();
@@ -269,16 +269,16 @@ namespace 康康的实用工具包 {
 			nameTextBox.TabIndex = 10;
 			nameTextBox.KeyPress += new KeyPressEventHandler(nameTextBox_KeyPress);
 			// 
-			// button1
+			// deleteButton
 			// 
-			button1.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Right);
-			button1.Location = new Point(191, 21);
-			button1.Name = "button1";
-			button1.Size = new Size(37, 23);
-			button1.TabIndex = 11;
-			button1.Text = "删除";
-			button1.UseVisualStyleBackColor = true;
-			button1.Click += new EventHandler(button1_Click);
+			deleteButton.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Right);
+			deleteButton.Location = new Point(191, 21);
+			deleteButton.Name = "deleteButton";
+			deleteButton.Size = new Size(37, 23);
+			deleteButton.TabIndex = 11;
+			deleteButton.Text = "删除";
+			deleteButton.UseVisualStyleBackColor = true;
+			deleteButton.Click += new EventHandler(deleteButton_Click);
 			// 
 			// stepNumericUpDown
 			// 
@@ -291,11 +291,11 @@ namespace 康康的实用工具包 {
 			// groupBox1
 			// 
 			groupBox1.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right);
-			groupBox1.Controls.Add(button8);
-			groupBox1.Controls.Add(button7);
+			groupBox1.Controls.Add(addButton);
+			groupBox1.Controls.Add(renameButton);
 			groupBox1.Controls.Add(nameListBox);
 			groupBox1.Controls.Add(nameTextBox);
-			groupBox1.Controls.Add(button1);
+			groupBox1.Controls.Add(deleteButton);
 			groupBox1.Location = new Point(12, 55);
 			groupBox1.Name = "groupBox1";
 			groupBox1.Size = new Size(234, 294);
@@ -303,35 +303,35 @@ namespace 康康的实用工具包 {
 			groupBox1.TabStop = false;
 			groupBox1.Text = "名称";
 			// 
-			// button8
+			// addButton
 			// 
-			button8.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Right);
-			button8.Location = new Point(93, 21);
-			button8.Name = "button8";
-			button8.Size = new Size(37, 23);
-			button8.TabIndex = 13;
-			button8.Text = "添加";
-			button8.UseVisualStyleBackColor = true;
-			button8.Click += new EventHandler(button8_Click);
+			addButton.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Right);
+			addButton.Location = new Point(93, 21);
+			addButton.Name = "addButton";
+			addButton.Size = new Size(37, 23);
+			addButton.TabIndex = 13;
+			addButton.Text = "添加";
+			addButton.UseVisualStyleBackColor = true;
+			addButton.Click += new EventHandler(addButton_Click);
 			// 
-			// button7
+			// renameButton
 			// 
-			button7.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Right);
-			button7.Location = new Point(136, 21);
-			button7.Name = "button7";
-			button7.Size = new Size(49, 23);
-			button7.TabIndex = 12;
-			button7.Text = "重命名";
-			button7.UseVisualStyleBackColor = true;
-			button7.Click += new EventHandler(button7_Click);
+			renameButton.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Right);
+			renameButton.Location = new Point(136, 21);
+			renameButton.Name = "renameButton";
+			renameButton.Size = new Size(49, 23);
+			renameButton.TabIndex = 12;
+			renameButton.Text = "重命名";
+			renameButton.UseVisualStyleBackColor = true;
+			renameButton.Click += new EventHandler(renameButton_Click);
 			// 
 			// groupBox2
 			// 
 			groupBox2.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right);
-			groupBox2.Controls.Add(button4);
-			groupBox2.Controls.Add(button2);
+			groupBox2.Controls.Add(resetButton);
+			groupBox2.Controls.Add(decreaseButton);
 			groupBox2.Controls.Add(countListBox);
-			groupBox2.Controls.Add(button5);
+			groupBox2.Controls.Add(increaseButton);
 			groupBox2.Location = new Point(252, 55);
 			groupBox2.Name = "groupBox2";
 			groupBox2.Size = new Size(137, 294);
@@ -339,26 +339,26 @@ namespace 康康的实用工具包 {
 			groupBox2.TabStop = false;
 			groupBox2.Text = "计数";
 			// 
-			// button4
+			// resetButton
 			// 
-			button4.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right);
-			button4.Location = new Point(94, 20);
-			button4.Name = "button4";
-			button4.Size = new Size(37, 23);
-			button4.TabIndex = 13;
-			button4.Text = "重置";
-			button4.UseVisualStyleBackColor = true;
-			button4.Click += new EventHandler(button4_Click);
+			resetButton.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right);
+			resetButton.Location = new Point(94, 20);
+			resetButton.Name = "resetButton";
+			resetButton.Size = new Size(37, 23);
+			resetButton.TabIndex = 13;
+			resetButton.Text = "重置";
+			resetButton.UseVisualStyleBackColor = true;
+			resetButton.Click += new EventHandler(resetButton_Click);
 			// 
-			// button2
+			// decreaseButton
 			// 
-			button2.Location = new Point(51, 20);
-			button2.Name = "button2";
-			button2.Size = new Size(37, 23);
-			button2.TabIndex = 12;
-			button2.Text = "减少";
-			button2.UseVisualStyleBackColor = true;
-			button2.Click += new EventHandler(button2_Click);
+			decreaseButton.Location = new Point(51, 20);
+			decreaseButton.Name = "decreaseButton";
+			decreaseButton.Size = new Size(37, 23);
+			decreaseButton.TabIndex = 12;
+			decreaseButton.Text = "减少";
+			decreaseButton.UseVisualStyleBackColor = true;
+			decreaseButton.Click += new EventHandler(decreaseButton_Click);
 			// 
 			// countListBox
 			// 
@@ -371,21 +371,21 @@ namespace 康康的实用工具包 {
 			countListBox.Size = new Size(137, 244);
 			countListBox.TabIndex = 0;
 			// 
-			// button5
+			// increaseButton
 			// 
-			button5.Location = new Point(6, 21);
-			button5.Name = "button5";
-			button5.Size = new Size(39, 23);
-			button5.TabIndex = 11;
-			button5.Text = "增加";
-			button5.UseVisualStyleBackColor = true;
-			button5.Click += new EventHandler(button5_Click);
+			increaseButton.Location = new Point(6, 21);
+			increaseButton.Name = "increaseButton";
+			increaseButton.Size = new Size(39, 23);
+			increaseButton.TabIndex = 11;
+			increaseButton.Text = "增加";
+			increaseButton.UseVisualStyleBackColor = true;
+			increaseButton.Click += new EventHandler(increaseButton_Click);
 			// 
 			// groupBox3
 			// 
 			groupBox3.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right);
 			groupBox3.Controls.Add(hotKeyListBox);
-			groupBox3.Controls.Add(button6);
+			groupBox3.Controls.Add(setHotKeyButton);
 			groupBox3.Location = new Point(395, 55);
 			groupBox3.Name = "groupBox3";
 			groupBox3.Size = new Size(78, 294);
@@ -405,24 +405,24 @@ namespace 康康的实用工具包 {
 			hotKeyListBox.Size = new Size(78, 244);
 			hotKeyListBox.TabIndex = 0;
 			// 
-			// button6
+			// setHotKeyButton
 			// 
-			button6.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right);
-			button6.Location = new Point(6, 21);
-			button6.Name = "button6";
-			button6.Size = new Size(66, 23);
-			button6.TabIndex = 11;
-			button6.Text = "设定";
-			button6.UseVisualStyleBackColor = true;
-			button6.Click += new EventHandler(button6_Click);
-			button6.KeyPress += new KeyPressEventHandler(button6_KeyPress);
-			button6.Leave += new EventHandler(button6_Leave);
+			setHotKeyButton.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right);
+			setHotKeyButton.Location = new Point(6, 21);
+			setHotKeyButton.Name = "setHotKeyButton";
+			setHotKeyButton.Size = new Size(66, 23);
+			setHotKeyButton.TabIndex = 11;
+			setHotKeyButton.Text = "设定";
+			setHotKeyButton.UseVisualStyleBackColor = true;
+			setHotKeyButton.Click += new EventHandler(setHotKeyButton_Click);
+			setHotKeyButton.KeyPress += new KeyPressEventHandler(setHotKeyButton_KeyPress);
+			setHotKeyButton.Leave += new EventHandler(setHotKeyButton_Leave);
 			// 
 			// groupBox4
 			// 
 			groupBox4.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right);
 			groupBox4.Controls.Add(stepListBox);
-			groupBox4.Controls.Add(button9);
+			groupBox4.Controls.Add(setStepButton);
 			groupBox4.Controls.Add(stepNumericUpDown);
 			groupBox4.Location = new Point(479, 55);
 			groupBox4.Name = "groupBox4";
@@ -442,25 +442,25 @@ namespace 康康的实用工具包 {
 			stepListBox.Size = new Size(93, 244);
 			stepListBox.TabIndex = 0;
 			// 
-			// button9
+			// setStepButton
 			// 
-			button9.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Right);
-			button9.Location = new Point(50, 20);
-			button9.Name = "button9";
-			button9.Size = new Size(37, 23);
-			button9.TabIndex = 11;
-			button9.Text = "设定";
-			button9.UseVisualStyleBackColor = true;
-			button9.Click += new EventHandler(button9_Click);
+			setStepButton.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Right);
+			setStepButton.Location = new Point(50, 20);
+			setStepButton.Name = "setStepButton";
+			setStepButton.Size = new Size(37, 23);
+			setStepButton.TabIndex = 11;
+			setStepButton.Text = "设定";
+			setStepButton.UseVisualStyleBackColor = true;
+			setStepButton.Click += new EventHandler(setStepButton_Click);
 			// 
-			// button3
+			// focusButton
 			// 
-			button3.Location = new Point(144, 31);
-			button3.Name = "button3";
-			button3.Size = new Size(75, 23);
-			button3.TabIndex = 20;
-			button3.Text = "获取焦点";
-			button3.UseVisualStyleBackColor = true;
+			focusButton.Location = new Point(144, 31);
+			focusButton.Name = "focusButton";
+			focusButton.Size = new Size(75, 23);
+			focusButton.TabIndex = 20;
+			focusButton.Text = "获取焦点";
+			focusButton.UseVisualStyleBackColor = true;
 			// 
 			// label5
 			// 
@@ -477,7 +477,7 @@ namespace 康康的实用工具包 {
 			AutoScaleDimensions = new SizeF(6F, 12F);
 			AutoScaleMode = AutoScaleMode.Font;
 			ClientSize = new Size(584, 361);
-			Controls.Add(button3);
+			Controls.Add(focusButton);
 			Controls.Add(groupBox4);
 			Controls.Add(groupBox3);
 			Controls.Add(groupBox2);

@@ -39,7 +39,7 @@ namespace 康康的实用工具包 {
 		private void Add(params string[] names) {
 			foreach (string name in names) {
 				Get<TextBox>("nameTextBox").Text = name;
-				Click("button8");
+				Click("addButton");
 			}
 		}
 
@@ -73,7 +73,7 @@ namespace 康康的实用工具包 {
 			Add("甲", "乙");
 			Get<ListBox>("nameListBox").SelectedIndex = 1;
 			Get<TextBox>("nameTextBox").Text = "丙";
-			Click("button7");
+			Click("renameButton");
 			Assert.Equal(new object[] { "乙", "丙" }, Column("nameListBox"));
 		}
 
@@ -82,11 +82,11 @@ namespace 康康的实用工具包 {
 			Add("甲", "乙", "丙");
 			Get<ListBox>("nameListBox").SelectedIndex = 1;
 			Get<NumericUpDown>("stepNumericUpDown").Value = 5;
-			Click("button9");
+			Click("setStepButton");
 			Get<ListBox>("nameListBox").SelectedIndex = 2;
-			Click("button5");
+			Click("increaseButton");
 			Get<ListBox>("nameListBox").SelectedIndex = 1;
-			Click("button1");
+			Click("deleteButton");
 			Assert.Equal(new object[] { "丙", "甲" }, Column("nameListBox"));
 			Assert.Equal(new object[] { 0, 1 }, Column("countListBox"));
 			Assert.Equal(2, Column("hotKeyListBox").Length);
@@ -97,20 +97,20 @@ namespace 康康的实用工具包 {
 		public void StepIsStoredAndCountsMoveByItThenReset() {
 			Add("甲", "乙");
 			Get<NumericUpDown>("stepNumericUpDown").Value = 3;
-			Click("button9");
+			Click("setStepButton");
 			Assert.Equal(3m, Column("stepListBox")[0]);
-			Click("button5");
-			Click("button5");
-			Click("button2");
+			Click("increaseButton");
+			Click("increaseButton");
+			Click("decreaseButton");
 			Assert.Equal(new object[] { 3, 0 }, Column("countListBox"));
-			Click("button4");
+			Click("resetButton");
 			Assert.Equal(new object[] { 0, 0 }, Column("countListBox"));
 		}
 
 		[Fact]
 		public void ShortcutIsCapturedOnceAndSecondClickCancels() {
 			Add("甲", "乙");
-			Button set = Get<Button>("button6");
+			Button set = Get<Button>("setHotKeyButton");
 			GroupBox group = Get<GroupBox>("groupBox3");
 			set.Focus();
 			set.PerformClick();
@@ -132,8 +132,8 @@ namespace 康康的实用工具包 {
 		public void ShortcutCountsEveryRowWithThatKeyButNotWhileTyping() {
 			Add("甲", "乙", "丙");
 			Get<NumericUpDown>("stepNumericUpDown").Value = 2;
-			Click("button9");
-			Get<Button>("button3").Focus();
+			Click("setStepButton");
+			Get<Button>("focusButton").Focus();
 			Press(form, '1');
 			Press(form, 'x');
 			Assert.Equal(new object[] { 2, 1, 1 }, Column("countListBox"));
