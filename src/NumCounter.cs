@@ -16,22 +16,22 @@ namespace 康康的实用工具包 {
 		private TextBox nameTextBox;
 		private Button deleteButton;
 		private NumericUpDown stepNumericUpDown;
-		private GroupBox groupBox1;
+		private GroupBox nameGroupBox;
 		private Button addButton;
 		private Button renameButton;
-		private GroupBox groupBox2;
+		private GroupBox countGroupBox;
 		private ListBox countListBox;
 		private Button increaseButton;
-		private GroupBox groupBox3;
+		private GroupBox hotKeyGroupBox;
 		private ListBox hotKeyListBox;
 		private Button setHotKeyButton;
-		private GroupBox groupBox4;
+		private GroupBox stepGroupBox;
 		private ListBox stepListBox;
 		private Button setStepButton;
 		private Button decreaseButton;
 		private Button focusButton;
 		private Button resetButton;
-		private Label label5;
+		private Label titleLabel;
 
         private void Add(string name) {
 			// New counters go to the top and are selected. They start with count 0, shortcut '1'
@@ -137,7 +137,7 @@ namespace 康康的实用工具包 {
 				if (hotKeyING == true) {
 					nameListBox.Focus();
 				} else {
-					groupBox3.Text = "请按下任意键";
+					hotKeyGroupBox.Text = "请按下任意键";
 					hotKeyING = true;
 				}
 			}
@@ -146,7 +146,7 @@ namespace 康康的实用工具包 {
 
 		private void setHotKeyButton_Leave(object sender, EventArgs e) {
 			hotKeyING = false;
-			groupBox3.Text = "快捷键";
+			hotKeyGroupBox.Text = "快捷键";
 		}
 
 		private void setHotKeyButton_KeyPress(object sender, KeyPressEventArgs e) {
@@ -227,27 +227,27 @@ namespace 康康的实用工具包 {
 			nameTextBox = new TextBox();
 			deleteButton = new Button();
 			stepNumericUpDown = new NumericUpDown();
-			groupBox1 = new GroupBox();
+			nameGroupBox = new GroupBox();
 			addButton = new Button();
 			renameButton = new Button();
-			groupBox2 = new GroupBox();
+			countGroupBox = new GroupBox();
 			resetButton = new Button();
 			decreaseButton = new Button();
 			countListBox = new ListBox();
 			increaseButton = new Button();
-			groupBox3 = new GroupBox();
+			hotKeyGroupBox = new GroupBox();
 			hotKeyListBox = new ListBox();
 			setHotKeyButton = new Button();
-			groupBox4 = new GroupBox();
+			stepGroupBox = new GroupBox();
 			stepListBox = new ListBox();
 			setStepButton = new Button();
 			focusButton = new Button();
-			label5 = new Label();
+			titleLabel = new Label();
 			((ISupportInitialize)(stepNumericUpDown)).BeginInit();
-			groupBox1.SuspendLayout();
-			groupBox2.SuspendLayout();
-			groupBox3.SuspendLayout();
-			groupBox4.SuspendLayout();
+			nameGroupBox.SuspendLayout();
+			countGroupBox.SuspendLayout();
+			hotKeyGroupBox.SuspendLayout();
+			stepGroupBox.SuspendLayout();
 			SuspendLayout();
 			// 
 			// nameListBox
@@ -288,20 +288,20 @@ namespace 康康的实用工具包 {
 			stepNumericUpDown.Size = new Size(38, 21);
 			stepNumericUpDown.TabIndex = 13;
 			// 
-			// groupBox1
+			// nameGroupBox
 			// 
-			groupBox1.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right);
-			groupBox1.Controls.Add(addButton);
-			groupBox1.Controls.Add(renameButton);
-			groupBox1.Controls.Add(nameListBox);
-			groupBox1.Controls.Add(nameTextBox);
-			groupBox1.Controls.Add(deleteButton);
-			groupBox1.Location = new Point(12, 55);
-			groupBox1.Name = "groupBox1";
-			groupBox1.Size = new Size(234, 294);
-			groupBox1.TabIndex = 16;
-			groupBox1.TabStop = false;
-			groupBox1.Text = "名称";
+			nameGroupBox.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right);
+			nameGroupBox.Controls.Add(addButton);
+			nameGroupBox.Controls.Add(renameButton);
+			nameGroupBox.Controls.Add(nameListBox);
+			nameGroupBox.Controls.Add(nameTextBox);
+			nameGroupBox.Controls.Add(deleteButton);
+			nameGroupBox.Location = new Point(12, 55);
+			nameGroupBox.Name = "nameGroupBox";
+			nameGroupBox.Size = new Size(234, 294);
+			nameGroupBox.TabIndex = 16;
+			nameGroupBox.TabStop = false;
+			nameGroupBox.Text = "名称";
 			// 
 			// addButton
 			// 
@@ -325,19 +325,19 @@ namespace 康康的实用工具包 {
 			renameButton.UseVisualStyleBackColor = true;
 			renameButton.Click += new EventHandler(renameButton_Click);
 			// 
-			// groupBox2
+			// countGroupBox
 			// 
-			groupBox2.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right);
-			groupBox2.Controls.Add(resetButton);
-			groupBox2.Controls.Add(decreaseButton);
-			groupBox2.Controls.Add(countListBox);
-			groupBox2.Controls.Add(increaseButton);
-			groupBox2.Location = new Point(252, 55);
-			groupBox2.Name = "groupBox2";
-			groupBox2.Size = new Size(137, 294);
-			groupBox2.TabIndex = 17;
-			groupBox2.TabStop = false;
-			groupBox2.Text = "计数";
+			countGroupBox.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right);
+			countGroupBox.Controls.Add(resetButton);
+			countGroupBox.Controls.Add(decreaseButton);
+			countGroupBox.Controls.Add(countListBox);
+			countGroupBox.Controls.Add(increaseButton);
+			countGroupBox.Location = new Point(252, 55);
+			countGroupBox.Name = "countGroupBox";
+			countGroupBox.Size = new Size(137, 294);
+			countGroupBox.TabIndex = 17;
+			countGroupBox.TabStop = false;
+			countGroupBox.Text = "计数";
 			// 
 			// resetButton
 			// 
@@ -381,18 +381,18 @@ namespace 康康的实用工具包 {
 			increaseButton.UseVisualStyleBackColor = true;
 			increaseButton.Click += new EventHandler(increaseButton_Click);
 			// 
-			// groupBox3
+			// hotKeyGroupBox
 			// 
-			groupBox3.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right);
-			groupBox3.Controls.Add(hotKeyListBox);
-			groupBox3.Controls.Add(setHotKeyButton);
-			groupBox3.Location = new Point(395, 55);
-			groupBox3.Name = "groupBox3";
-			groupBox3.Size = new Size(78, 294);
-			groupBox3.TabIndex = 18;
-			groupBox3.TabStop = false;
-			groupBox3.Tag = "0";
-			groupBox3.Text = "快捷键";
+			hotKeyGroupBox.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right);
+			hotKeyGroupBox.Controls.Add(hotKeyListBox);
+			hotKeyGroupBox.Controls.Add(setHotKeyButton);
+			hotKeyGroupBox.Location = new Point(395, 55);
+			hotKeyGroupBox.Name = "hotKeyGroupBox";
+			hotKeyGroupBox.Size = new Size(78, 294);
+			hotKeyGroupBox.TabIndex = 18;
+			hotKeyGroupBox.TabStop = false;
+			hotKeyGroupBox.Tag = "0";
+			hotKeyGroupBox.Text = "快捷键";
 			// 
 			// hotKeyListBox
 			// 
@@ -418,18 +418,18 @@ namespace 康康的实用工具包 {
 			setHotKeyButton.KeyPress += new KeyPressEventHandler(setHotKeyButton_KeyPress);
 			setHotKeyButton.Leave += new EventHandler(setHotKeyButton_Leave);
 			// 
-			// groupBox4
+			// stepGroupBox
 			// 
-			groupBox4.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right);
-			groupBox4.Controls.Add(stepListBox);
-			groupBox4.Controls.Add(setStepButton);
-			groupBox4.Controls.Add(stepNumericUpDown);
-			groupBox4.Location = new Point(479, 55);
-			groupBox4.Name = "groupBox4";
-			groupBox4.Size = new Size(93, 294);
-			groupBox4.TabIndex = 19;
-			groupBox4.TabStop = false;
-			groupBox4.Text = "每次增加";
+			stepGroupBox.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right);
+			stepGroupBox.Controls.Add(stepListBox);
+			stepGroupBox.Controls.Add(setStepButton);
+			stepGroupBox.Controls.Add(stepNumericUpDown);
+			stepGroupBox.Location = new Point(479, 55);
+			stepGroupBox.Name = "stepGroupBox";
+			stepGroupBox.Size = new Size(93, 294);
+			stepGroupBox.TabIndex = 19;
+			stepGroupBox.TabStop = false;
+			stepGroupBox.Text = "每次增加";
 			// 
 			// stepListBox
 			// 
@@ -462,15 +462,15 @@ namespace 康康的实用工具包 {
 			focusButton.Text = "获取焦点";
 			focusButton.UseVisualStyleBackColor = true;
 			// 
-			// label5
+			// titleLabel
 			// 
-			label5.AutoSize = true;
-			label5.Font = new Font("宋体", 32F);
-			label5.Location = new Point(4, 9);
-			label5.Name = "label5";
-			label5.Size = new Size(148, 43);
-			label5.TabIndex = 8;
-			label5.Text = "计数器";
+			titleLabel.AutoSize = true;
+			titleLabel.Font = new Font("宋体", 32F);
+			titleLabel.Location = new Point(4, 9);
+			titleLabel.Name = "titleLabel";
+			titleLabel.Size = new Size(148, 43);
+			titleLabel.TabIndex = 8;
+			titleLabel.Text = "计数器";
 			// 
 			// NumCounter
 			// 
@@ -478,11 +478,11 @@ namespace 康康的实用工具包 {
 			AutoScaleMode = AutoScaleMode.Font;
 			ClientSize = new Size(584, 361);
 			Controls.Add(focusButton);
-			Controls.Add(groupBox4);
-			Controls.Add(groupBox3);
-			Controls.Add(groupBox2);
-			Controls.Add(groupBox1);
-			Controls.Add(label5);
+			Controls.Add(stepGroupBox);
+			Controls.Add(hotKeyGroupBox);
+			Controls.Add(countGroupBox);
+			Controls.Add(nameGroupBox);
+			Controls.Add(titleLabel);
 			KeyPreview = true;
 			MinimumSize = new Size(600, 400);
 			Name = "NumCounter";
@@ -490,11 +490,11 @@ namespace 康康的实用工具包 {
 			Load += new EventHandler(Counter_Load);
 			KeyPress += new KeyPressEventHandler(Counter_KeyPress);
 			((ISupportInitialize)(stepNumericUpDown)).EndInit();
-			groupBox1.ResumeLayout(false);
-			groupBox1.PerformLayout();
-			groupBox2.ResumeLayout(false);
-			groupBox3.ResumeLayout(false);
-			groupBox4.ResumeLayout(false);
+			nameGroupBox.ResumeLayout(false);
+			nameGroupBox.PerformLayout();
+			countGroupBox.ResumeLayout(false);
+			hotKeyGroupBox.ResumeLayout(false);
+			stepGroupBox.ResumeLayout(false);
 			ResumeLayout(false);
 			PerformLayout();
 

@@ -111,7 +111,7 @@ namespace 康康的实用工具包 {
 		public void ShortcutIsCapturedOnceAndSecondClickCancels() {
 			Add("甲", "乙");
 			Button set = Get<Button>("setHotKeyButton");
-			GroupBox group = Get<GroupBox>("groupBox3");
+			GroupBox group = Get<GroupBox>("hotKeyGroupBox");
 			set.Focus();
 			set.PerformClick();
 			Assert.Equal("请按下任意键", group.Text);
