@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 
@@ -243,7 +242,7 @@ namespace 康康的实用工具包 {
 			setStepButton = new Button();
 			focusButton = new Button();
 			titleLabel = new Label();
-			((ISupportInitialize)(stepNumericUpDown)).BeginInit();
+			stepNumericUpDown.BeginInit();
 			nameGroupBox.SuspendLayout();
 			countGroupBox.SuspendLayout();
 			hotKeyGroupBox.SuspendLayout();
@@ -252,7 +251,7 @@ namespace 康康的实用工具包 {
 			// 
 			// nameListBox
 			// 
-			nameListBox.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right);
+			nameListBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 			nameListBox.FormattingEnabled = true;
 			nameListBox.ItemHeight = 12;
 			nameListBox.Location = new Point(0, 50);
@@ -262,7 +261,7 @@ namespace 康康的实用工具包 {
 			// 
 			// nameTextBox
 			// 
-			nameTextBox.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right);
+			nameTextBox.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
 			nameTextBox.Location = new Point(6, 23);
 			nameTextBox.Name = "nameTextBox";
 			nameTextBox.Size = new Size(81, 21);
@@ -271,7 +270,7 @@ namespace 康康的实用工具包 {
 			// 
 			// deleteButton
 			// 
-			deleteButton.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Right);
+			deleteButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
 			deleteButton.Location = new Point(191, 21);
 			deleteButton.Name = "deleteButton";
 			deleteButton.Size = new Size(37, 23);
@@ -282,7 +281,7 @@ namespace 康康的实用工具包 {
 			// 
 			// stepNumericUpDown
 			// 
-			stepNumericUpDown.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right);
+			stepNumericUpDown.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
 			stepNumericUpDown.Location = new Point(6, 23);
 			stepNumericUpDown.Name = "stepNumericUpDown";
 			stepNumericUpDown.Size = new Size(38, 21);
@@ -290,7 +289,7 @@ namespace 康康的实用工具包 {
 			// 
 			// nameGroupBox
 			// 
-			nameGroupBox.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right);
+			nameGroupBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 			nameGroupBox.Controls.Add(addButton);
 			nameGroupBox.Controls.Add(renameButton);
 			nameGroupBox.Controls.Add(nameListBox);
@@ -305,7 +304,7 @@ namespace 康康的实用工具包 {
 			// 
 			// addButton
 			// 
-			addButton.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Right);
+			addButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
 			addButton.Location = new Point(93, 21);
 			addButton.Name = "addButton";
 			addButton.Size = new Size(37, 23);
@@ -316,7 +315,7 @@ namespace 康康的实用工具包 {
 			// 
 			// renameButton
 			// 
-			renameButton.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Right);
+			renameButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
 			renameButton.Location = new Point(136, 21);
 			renameButton.Name = "renameButton";
 			renameButton.Size = new Size(49, 23);
@@ -327,7 +326,7 @@ namespace 康康的实用工具包 {
 			// 
 			// countGroupBox
 			// 
-			countGroupBox.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right);
+			countGroupBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right;
 			countGroupBox.Controls.Add(resetButton);
 			countGroupBox.Controls.Add(decreaseButton);
 			countGroupBox.Controls.Add(countListBox);
@@ -341,7 +340,7 @@ namespace 康康的实用工具包 {
 			// 
 			// resetButton
 			// 
-			resetButton.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right);
+			resetButton.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
 			resetButton.Location = new Point(94, 20);
 			resetButton.Name = "resetButton";
 			resetButton.Size = new Size(37, 23);
@@ -362,7 +361,7 @@ namespace 康康的实用工具包 {
 			// 
 			// countListBox
 			// 
-			countListBox.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right);
+			countListBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 			countListBox.FormattingEnabled = true;
 			countListBox.ItemHeight = 12;
 			countListBox.Location = new Point(0, 50);
@@ -383,7 +382,7 @@ namespace 康康的实用工具包 {
 			// 
 			// hotKeyGroupBox
 			// 
-			hotKeyGroupBox.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right);
+			hotKeyGroupBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right;
 			hotKeyGroupBox.Controls.Add(hotKeyListBox);
 			hotKeyGroupBox.Controls.Add(setHotKeyButton);
 			hotKeyGroupBox.Location = new Point(395, 55);
@@ -396,7 +395,7 @@ namespace 康康的实用工具包 {
 			// 
 			// hotKeyListBox
 			// 
-			hotKeyListBox.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right);
+			hotKeyListBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 			hotKeyListBox.FormattingEnabled = true;
 			hotKeyListBox.ItemHeight = 12;
 			hotKeyListBox.Location = new Point(0, 50);
@@ -407,7 +406,7 @@ namespace 康康的实用工具包 {
 			// 
 			// setHotKeyButton
 			// 
-			setHotKeyButton.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right);
+			setHotKeyButton.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
 			setHotKeyButton.Location = new Point(6, 21);
 			setHotKeyButton.Name = "setHotKeyButton";
 			setHotKeyButton.Size = new Size(66, 23);
@@ -420,7 +419,7 @@ namespace 康康的实用工具包 {
 			// 
 			// stepGroupBox
 			// 
-			stepGroupBox.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right);
+			stepGroupBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Right;
 			stepGroupBox.Controls.Add(stepListBox);
 			stepGroupBox.Controls.Add(setStepButton);
 			stepGroupBox.Controls.Add(stepNumericUpDown);
@@ -433,7 +432,7 @@ namespace 康康的实用工具包 {
 			// 
 			// stepListBox
 			// 
-			stepListBox.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right);
+			stepListBox.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
 			stepListBox.FormattingEnabled = true;
 			stepListBox.ItemHeight = 12;
 			stepListBox.Location = new Point(0, 50);
@@ -444,7 +443,7 @@ namespace 康康的实用工具包 {
 			// 
 			// setStepButton
 			// 
-			setStepButton.Anchor = (AnchorStyles)(AnchorStyles.Top | AnchorStyles.Right);
+			setStepButton.Anchor = AnchorStyles.Top | AnchorStyles.Right;
 			setStepButton.Location = new Point(50, 20);
 			setStepButton.Name = "setStepButton";
 			setStepButton.Size = new Size(37, 23);
@@ -489,7 +488,7 @@ namespace 康康的实用工具包 {
 			Text = "计数器";
 			Load += new EventHandler(Counter_Load);
 			KeyPress += new KeyPressEventHandler(Counter_KeyPress);
-			((ISupportInitialize)(stepNumericUpDown)).EndInit();
+			stepNumericUpDown.EndInit();
 			nameGroupBox.ResumeLayout(false);
 			nameGroupBox.PerformLayout();
 			countGroupBox.ResumeLayout(false);
