@@ -92,8 +92,8 @@ namespace 康康的实用工具包 {
 		}
 
         private void nameTextBox_KeyPress(object sender, KeyPressEventArgs e) {
-            // 13 is the Enter character. Handling it adds the name and suppresses the beep.
-            if (e.KeyChar == 13) {
+            // Handling Enter adds the name and suppresses the beep.
+            if (e.KeyChar == (char)Keys.Enter) {
 				addButton_Click(sender, new EventArgs());
 				e.Handled = true;
             }

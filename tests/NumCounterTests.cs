@@ -59,7 +59,7 @@ namespace 康康的实用工具包 {
 			Add("甲");
 			TextBox name = Get<TextBox>("nameTextBox");
 			name.Text = "乙";
-			Press(name, (char)13);
+			Press(name, (char)Keys.Enter);
 			Assert.Equal(new object[] { "乙", "甲" }, Column("nameListBox"));
 			Assert.Equal(new object[] { 0, 0 }, Column("countListBox"));
 			Assert.Equal(new object[] { '1', '1' }, Column("hotKeyListBox"));
